@@ -1,0 +1,12 @@
+namespace LordaNo
+{
+    public partial class MainPage : ContentPage
+    {
+        
+        public MainPage()
+        {
+            InitializeComponent();
+            BindingContext = new MainPageViewModel();  
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+
+namespace LordaNo.Models
+{
+    public class RequestforBookNow
+    {
+        public int drId { get; set; }
+        public int dayId { get; set; }
+        public int clinicId{ get; set;}
+        public int patientId{get;set;}
+        public int shiftId{get;set;}
+        public string? bookingDate { get; set; }
+
+    }
+
+    public class ResponseforBookNow
+    {
+        public int response { get;set; }
+        public string message { get; set;}
+        public string? appointmentNo { get; set;}
+        public string? appointmentTime { get; set; }
+    }
+
+
+    public class ResponseforApointmentList
+    {
+
+        public string? scheduleTime { get; set; }
+        public string? fullName { get; set; }
+        public int bookingId { get; set; }
+        public string? booking_Number { get; set; }
+          public int response {get; set;}
+
+        public string scheduleTime_dis
+        {
+            get
+            {
+                 DateTime time = DateTime.ParseExact(scheduleTime, "HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+
+        // Format the time as per your requirement
+        string formattedTime = time.ToString("hh:mm tt");
+        return formattedTime;
+
+            }
+
+        }
+    }
+
+}

@@ -1,0 +1,15 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace LordaNo.Pages;
+
+[XamlFilePath("Pages/DashBoardView.xaml")]
+public partial class DashBoardView : ContentPage
+{
+	private sealed partial class Helper
+	{
+		public Helper()
+		{
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace LordaNo.Pages
+{
+    using LordaNo.ViewModels;
+
+    public partial class MyScheduleView : ContentPage
+    {
+        public MyScheduleView()
+        {
+            this.InitializeComponent();
+            this.BindingContext = new MyScheduleViewModel();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using LordaNo.ViewModel;
+using Microsoft.Maui.Controls;
+
+namespace LordaNo.Pages;
+
+public partial class SignUpView : ContentPage
+{
+	public SignUpView()
+	{
+		InitializeComponent();
+		BindingContext = new SignUpViewModel();   
+	}
+}

@@ -1,0 +1,6 @@
+using _Microsoft.Android.Resource.Designer;
+
+namespace LordaNo {
+    public class Resource : ResourceConstant {
+    }
+}
