@@ -19,7 +19,7 @@ public static class MauiProgram
 
         var builder = MauiApp.CreateBuilder();
         builder
-            .UseMauiApp<App>().UseMauiCommunityToolkit()
+            .UseMauiApp<App>().UseMauiCommunityToolkit().ConfigureMopups()
             .ConfigureFonts(fonts => {
                 fonts.AddFont("OpenSans-Regular.ttf", "OpenSansRegular");
                 fonts.AddFont("OpenSans-Semibold.ttf", "OpenSansSemibold");   

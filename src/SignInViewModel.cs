@@ -8,9 +8,12 @@ using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using LordaNo.Helpers;
+using LordaNo.Pages;
 using System.Text;
 using Microsoft.Maui.Devices;
+#if ANDROID
 using Android.Provider;
+#endif
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 
@@ -43,6 +46,7 @@ namespace LordaNo
         {
             try
             {
+#if ANDROID
                 var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
                 if (activity != null)
                 {
@@ -52,6 +56,7 @@ namespace LordaNo
                         return androidId;
                     }
                 }
+#endif
 
                 // Fallback to device info
                 return $"{DeviceInfo.Platform}-{DeviceInfo.Model}-{DeviceInfo.Manufacturer}";

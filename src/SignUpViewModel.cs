@@ -7,6 +7,7 @@ using LordaNo.ViewModels;
 using System;
 using Newtonsoft.Json;
 using LordaNo.Helpers;
+using LordaNo.Pages;
 using Microsoft.Maui.Controls;
 using System.Collections.Generic;
 

@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace LordaNo.Pages;
 
-[XamlFilePath("Pages/DashBoardView.xaml")]
 public partial class DashBoardView : ContentPage
 {
 	private sealed partial class Helper

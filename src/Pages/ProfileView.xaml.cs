@@ -1,6 +1,6 @@
 using System.Runtime;
 using Microsoft.Maui.Controls;
-using LordaNo.Shared.ViewModels;
+using LordaNo.ViewModels;
 
 namespace LordaNo.Pages;
 
@@ -9,5 +9,10 @@ public partial class ProfileView : ContentPage
     public ProfileView()
     {
         InitializeComponent();
+        BindingContext = new ProfileViewModel();
+    }
+
+    private void dob_TextChanged(object sender, TextChangedEventArgs e)
+    {
     }
 }

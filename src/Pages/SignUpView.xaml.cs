@@ -1,4 +1,4 @@
-using LordaNo.ViewModel;
+using LordaNo.ViewModels;
 using Microsoft.Maui.Controls;
 
 namespace LordaNo.Pages;

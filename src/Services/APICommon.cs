@@ -4,7 +4,7 @@ namespace LordaNo.Services
     {
         public static string NoInternet { get; set; } = "Network unavailable, Please try again later.";
         public static int clinicId { get; set; } = 1;
-        const string host = "https://hrms.example/api/MobileAPI/";
+        static string host => Environment.GetEnvironmentVariable("MOBILE_API_URL") ?? "https://hrms.example/api/MobileAPI/";
 
         //*******************************************REGISTRATION & LOGIN APIs**************************************//
 

@@ -1,14 +1,13 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using LordaNo.Services;
-using LordaNo.Views;
+using LordaNo.Pages;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using System;
 using System.Net.Http;
 using System.Text.Json;
 using System.Threading.Tasks;
-using LordaNo.ModelClasses;
 using System.Diagnostics;
 
 
@@ -30,7 +29,9 @@ namespace LordaNo.ViewModels
                 {
                     try
                     {
+#if ANDROID
                         Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
+#endif
                     }
                     catch (Exception)
                     {

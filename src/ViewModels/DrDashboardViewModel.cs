@@ -1,12 +1,10 @@
 using System.Collections.ObjectModel;
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using LordaNo.Helpers;
 using LordaNo.Models;
 using LordaNo.Services;
-using LordaNo.Views;
-using Mopups.Interfaces;
+using LordaNo.Pages;
 using Mopups.Services;
 using Newtonsoft.Json;
 

@@ -1,12 +1,10 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using LordaNo.Common;
 using LordaNo.Models;
 using LordaNo.Services;
-using static LordaNo.Enums.EnumClass;
 using LordaNo.Helpers;
-using LordaNo.Views;
+using LordaNo.Pages;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Microsoft.Maui.Storage;

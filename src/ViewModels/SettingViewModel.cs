@@ -60,7 +60,7 @@ public partial class SettingViewModel : BaseViewModel
     {
         
         var navParam = new Dictionary<string, object>();
-        navParam.Add("userid", Prefs.GetPrefs<int>("UserId"));
+        navParam.Add("userid", Prefs.GetPrefs<int>("UserId", 0));
         await Shell.Current.GoToAsync($"MyScheduleView", navParam);
     }
 }

@@ -1,0 +1,12 @@
+using LordaNo.ViewModels;
+
+namespace LordaNo.Pages;
+
+public partial class ChangePasswordView : ContentPage
+{
+    public ChangePasswordView()
+    {
+        InitializeComponent();
+        BindingContext = new ChangePasswordViewModel();
+    }
+}
