@@ -93,7 +93,7 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
                 clinicId = APICommon.clinicId,
                 patientId = familyMembersSelected.profileId,
                 shiftId = TimeSlot.time.ElementAt(ShiftId).shiftId,
-                bookingDate = new DateTime(int.Parse(TimeSlot.year), date.Month, int.Parse(TimeSlot.date)).ToString("MM/dd/yyyy")
+                bookingDate = new DateTime(int.Parse(TimeSlot.year), DateTime.ParseExact(TimeSlot.month, "MMMM", System.Globalization.CultureInfo.CurrentCulture).Month, int.Parse(TimeSlot.date)).ToString("MM/dd/yyyy")
             };
             var BookResult = await ApiCall.PostMethod(APICommon.BookAppointment, requestObj);
             if (!string.IsNullOrEmpty(BookResult))

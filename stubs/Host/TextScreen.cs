@@ -10,6 +10,8 @@ public sealed class TextScreen
     readonly AppHost host;
     List<(string Text, Element Element)> items = new();
 
+    public IReadOnlyList<(string Text, Element Element)> Items => items;
+
     public TextScreen(AppHost host) => this.host = host;
 
     public void Show()
