@@ -47,6 +47,7 @@ namespace LordaNo.ViewModels
             }
             else { 
                 EndDate = DateTime.Today; 
+                NoOfLeave = (EndDate - StartDate).Days + 1;
             }
 
             Console.WriteLine($"AppointmentDate: {date}");
@@ -62,6 +63,7 @@ namespace LordaNo.ViewModels
             }
             else {
                 StartDate = DateTime.Today;
+                NoOfLeave = (EndDate - StartDate).Days + 1;
             }
             Console.WriteLine($"AppointmentDate: {date}");
         }
