@@ -53,10 +53,11 @@ public sealed class TestApp : IAsyncDisposable
     void SaveLogin(string userName)
     {
         var employee = Store.Employees.Single(e => e.userName == userName);
-        var body = new StringContent($"{{\"userName\":\"{userName}\",\"password\":\"{employee.password}\"}}", Encoding.UTF8, "application/json");
-        var login = new HttpClient().PostAsync(Api + "GetLogin", body).Result.Content.ReadAsStringAsync().Result;
-        new FilePreferences(dataFolder).Set("UserDetail", login);
+        new FilePreferences(dataFolder).Set("UserDetail", Post("GetLogin", $"{{\"userName\":\"{userName}\",\"password\":\"{employee.password}\"}}"));
     }
+
+    public string Post(string endpoint, string json) =>
+        new HttpClient().PostAsync(Api + endpoint, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
 
     public void StartHost()
     {
