@@ -36,6 +36,7 @@ public sealed class TestApp : IAsyncDisposable
         if (savedLogin != null)
             app.SaveLogin(savedLogin);
         app.StartHost();
+        await app.Until(() => app.Host.CurrentPage is LordaNo.Pages.SignInView or LordaNo.Pages.DashBoardView, "the first page");
         return app;
     }
 
