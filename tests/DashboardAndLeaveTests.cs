@@ -18,8 +18,7 @@ public class DashboardAndLeaveTests
     [Fact]
     public async Task DashboardShowsTheServersFiguresAndTogglesMenuAndPunchList()
     {
-        await using var app = await TestApp.Start(savedLogin: "ravi");
-        app.Post("MarkAttendance", $"{{\"employeeId\":{Ravi},\"attendanceType\":\"InTime\"}}");
+        await using var app = await TestApp.Start("ravi", a => a.Post("MarkAttendance", $"{{\"employeeId\":{Ravi},\"attendanceType\":\"InTime\"}}"));
         await app.Page<DashBoardView>();
         var model = app.Model<DashBoardViewModel>();
         await app.Until(() => model.DashboardData != null && model.Attendance != null, "dashboard data");
@@ -27,7 +26,7 @@ public class DashboardAndLeaveTests
         var balances = app.Store.Balances.Where(b => b.employeeId == Ravi).ToList();
         var screen = app.Render();
         Assert.Contains("Ravi Kumar", screen);
-        Assert.Contains("Present", screen);
+        Assert.Matches(@"Status\n +\d+ +Present\n", screen);
         Assert.Contains($"  {balances.Sum(b => b.leaveBalance)}\n", screen);
         Assert.Contains($"  {balances.Sum(b => b.totalAvailed)}\n", screen);
         Assert.DoesNotContain("[Approve Leave]", screen);
@@ -115,8 +114,7 @@ public class DashboardAndLeaveTests
     [Fact]
     public async Task ManagerApprovesAndRejectsTheTeamsPendingLeaves()
     {
-        await using var app = await TestApp.Start(savedLogin: "asha");
-        app.Post("ApplyLeave", $"{{\"employeeId\":{Ravi},\"leaveTypeId\":1,\"unitId\":1,\"startDate\":\"{Today(3)}\",\"endDate\":\"{Today(3)}\",\"noOfLeave\":1,\"remarks\":\"Doctor\"}}");
+        await using var app = await TestApp.Start("asha", a => a.Post("ApplyLeave", $"{{\"employeeId\":{Ravi},\"leaveTypeId\":1,\"unitId\":1,\"startDate\":\"{Today(3)}\",\"endDate\":\"{Today(3)}\",\"noOfLeave\":1,\"remarks\":\"Doctor\"}}"));
         var nehaCasual = Casual(app, Neha).leaveBalance;
         var raviApplied = Casual(app, Ravi).totalApplied;
         await app.Page<DashBoardView>();

@@ -29,10 +29,11 @@ public sealed class TestApp : IAsyncDisposable
     readonly string dataFolder = Directory.CreateTempSubdirectory("mobileapp").FullName;
     readonly int outputMark = Output.Length;
 
-    public static async Task<TestApp> Start(string savedLogin = null)
+    public static async Task<TestApp> Start(string savedLogin = null, Action<TestApp> prepare = null)
     {
         var app = new TestApp();
         await app.StartServer();
+        prepare?.Invoke(app);
         if (savedLogin != null)
             app.SaveLogin(savedLogin);
         app.StartHost();
