@@ -278,6 +278,8 @@ public class Store
             p.clockInTime = today.AddDays(p.dayOffset) + TimeSpan.Parse(p.inAt);
             p.clockOutTime = p.outAt == null ? null : today.AddDays(p.dayOffset) + TimeSpan.Parse(p.outAt);
         }
+        foreach (var b in s.Bookings.Where(b => b.atTime != null))
+            (b.date, b.at) = (today.AddDays(b.dayOffset), today.AddDays(b.dayOffset) + TimeSpan.Parse(b.atTime));
         s.Availability.ForEach(a => MobileApiServer.Normalize(a));
         return s;
     }
@@ -293,7 +295,7 @@ public class Balance { public int leaveBalanceId, employeeId, leaveTypeId; publi
 public class Leave { public int leaveDetailsId, employeeId, leaveTypeId, unitId, startOffset, noOfLeave, leaveStatus; public DateTime startDate, endDate; public string remarks, ticketId, actionRemarks; }
 public class Punch { public int faceAttendanceId, employeeId, dayOffset; public string inAt, outAt; public DateTime clockInTime; public DateTime? clockOutTime; }
 public class User { public int userId, userTypeId; public string mobileNo, fullName, email, password; public bool verified; }
-public class Booking { public int bookingId, drId, clinicId, patientId, shiftId, number; public DateTime date, at; }
+public class Booking { public int bookingId, drId, clinicId, patientId, shiftId, number, dayOffset; public string atTime; public DateTime date, at; }
 
 public class Profile
 {
