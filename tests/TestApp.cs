@@ -25,7 +25,6 @@ public sealed class TestApp : IAsyncDisposable
     public TextScreen Screen { get; private set; }
     public string Api { get; private set; }
     public List<AlertArguments> Alerts { get; } = new();
-    public bool AlertAnswer { get; set; }
     readonly string dataFolder = Directory.CreateTempSubdirectory("mobileapp").FullName;
     readonly int outputMark = Output.Length;
 
@@ -63,7 +62,7 @@ public sealed class TestApp : IAsyncDisposable
 
     public void StartHost()
     {
-        Host = new AppHost { OnAlert = args => { lock (Alerts) Alerts.Add(args); return Task.FromResult(AlertAnswer); } };
+        Host = new AppHost { OnAlert = args => { lock (Alerts) Alerts.Add(args); return Task.FromResult(false); } };
         Screen = new TextScreen(Host);
         Host.Start();
     }

@@ -40,7 +40,7 @@ public sealed class TextScreen
         var page = host.CurrentPage;
         if (page == null)
             return "(no page)";
-        Walk(page, false);
+        Walk(page);
         var text = new StringBuilder($"---- {page.GetType().Name}\n");
         for (var i = 0; i < items.Count; i++)
             text.Append($"{i + 1,3}{(Tappable(items[i].Element) ? "*" : " ")} {items[i].Text}\n");
@@ -52,7 +52,7 @@ public sealed class TextScreen
 
     void Add(Element e, string text) => items.Add((text, e));
 
-    void Walk(Element e, bool insideTap)
+    void Walk(Element e)
     {
         if (e is VisualElement { IsVisible: false })
             return;
@@ -99,13 +99,13 @@ public sealed class TextScreen
                 {
                     cell.BindingContext = item;
                     cell.Parent = list;
-                    Walk(cell, insideTap);
+                    Walk(cell);
                 }
             }
             return;
         }
         foreach (var child in ((IElementController)e).LogicalChildren)
-            Walk(child, insideTap);
+            Walk(child);
     }
 
     static string Summary(Element e)
