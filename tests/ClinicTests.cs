@@ -13,7 +13,7 @@ public class ClinicTests
     {
         var app = await TestApp.Start();
         await app.Page<SignInView>();
-        app.Host.Ui.Invoke(() => { _ = parameters == null ? app.Host.Shell.GoToAsync(route) : app.Host.Shell.GoToAsync(route, parameters); });
+        app.GoTo(route, parameters);
         return app;
     }
 
@@ -109,7 +109,7 @@ public class ClinicTests
             await app.Page<ScheduleView>();
         }
 
-        app.Host.Ui.Invoke(() => { _ = app.Host.Shell.GoToAsync("MyDoctorsView", new Dictionary<string, object> { { "DoctorAction", "View Appointments" } }); });
+        app.GoTo("MyDoctorsView", new Dictionary<string, object> { { "DoctorAction", "View Appointments" } });
         await app.Page<MyDoctorsView>();
         await app.Tap("(tap area) Dr. Karan Mehta");
         await app.Page<MyAppointmentsView>();

@@ -89,7 +89,7 @@ public class StartAndSignInTests
     {
         await using var app = await TestApp.Start();
         await app.Page<SignInView>();
-        app.Host.Ui.Invoke(() => { _ = app.Host.Shell.GoToAsync("SignUpView"); });
+        app.GoTo("SignUpView");
         await app.Page<SignUpView>();
 
         await app.Tap("[Sign Up]");
@@ -123,7 +123,7 @@ public class StartAndSignInTests
     {
         await using var app = await TestApp.Start();
         await app.Page<SignInView>();
-        app.Host.Ui.Invoke(() => { _ = app.Host.Shell.GoToAsync("SignUpView"); });
+        app.GoTo("SignUpView");
         await app.Page<SignUpView>();
         await app.Type("Full Name*", "Amit Sharma");
         await app.Type("Mobile Number*", "9876543210");

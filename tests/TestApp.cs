@@ -67,6 +67,9 @@ public sealed class TestApp : IAsyncDisposable
         Host.Start();
     }
 
+    public void GoTo(string route, IDictionary<string, object> parameters = null) =>
+        Host.Ui.Invoke(() => { _ = parameters == null ? Host.Shell.GoToAsync(route) : Host.Shell.GoToAsync(route, parameters); });
+
     public Task Until(Func<bool> condition, string what) => Until(() => Host.Ui.Invoke(condition) ? true : (bool?)null, what);
 
     public async Task<T> Until<T>(Func<T> value, string what)
