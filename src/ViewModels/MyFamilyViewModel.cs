@@ -85,7 +85,6 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
         {
             IsLoading = true;
             await Task.Delay(10);
-            var date = DateTime.Now;
             RequestforBookNow requestObj = new RequestforBookNow()
             {
                 drId = SelectedDr.userId,

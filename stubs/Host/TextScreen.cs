@@ -88,7 +88,7 @@ public sealed class TextScreen
                 Add(img, $"(image {img.Source})");
                 return;
         }
-        if (e is View view && Tappable(view) && !(e is Label))
+        if (e is View view && Tappable(view))
             Add(view, $"(tap area) {Summary(view)}");
         if (e is ItemsView { ItemTemplate: not null } list && list.ItemsSource != null)
         {
