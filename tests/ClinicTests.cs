@@ -87,8 +87,11 @@ public class ClinicTests
         await app.Toast("schedule updated successfully");
         await app.Type("Time: 09:00", "08:30");
         await app.Tap("(image File: save_black)");
-        var changed = app.Model<MyScheduleViewModel>().Weekdays.First(d => d.time[0].start_time_dis == new TimeSpan(8, 30, 0));
-        await app.Until(() => app.Store.Availability.Any(a => a.drId == 0 && a.doctor_weekly_schedule.day.Any(d => d.dayId == changed.dayId && DateTime.Parse(d.time[0].start_time).TimeOfDay == new TimeSpan(8, 30, 0))), "the changed schedule stored");
+        await app.Until(() => !app.Model<MyScheduleViewModel>().IsLoading, "the save");
+        await app.Tap("(image File: back_arrow_white)");
+        await app.Tap("(tap area) Dr. Meera Iyer");
+        await app.Page<MyScheduleView>();
+        await app.Until(() => app.Render().Contains("Time: 08:30"), "the changed time shown again");
     }
 
     [Fact]

@@ -214,7 +214,7 @@ namespace LordaNo.ViewModels
                 await Task.Delay(10);
                 DrAvailability request = new DrAvailability();
                 request.settingId = Avialability.settingId;
-                request.drId = Prefs.GetPrefs<int>("UserId", 0);
+                request.drId = Drid;
                 request.mobileNo = Prefs.GetPrefs<string>("MobileNo", "0");
                 request.clinicId = Avialability.clinicId;
                 request.timePerPatient = 15;

@@ -137,14 +137,18 @@ public sealed class TextScreen
             }
             if (line.StartsWith("go "))
             {
-                host.Ui.Invoke(() => { _ = host.Shell.GoToAsync(line[3..].Trim()); });
-                return "";
+                var go = host.Ui.Invoke(() => host.Shell.GoToAsync(line[3..].Trim()));
+                return go.Wait(TimeSpan.FromSeconds(10)) ? "" : "? the route is still opening";
             }
             var parts = line.Split(' ', 2);
             if (!int.TryParse(parts[0], out var n) || n < 1 || n > items.Count)
                 return $"? no element {parts[0]}: type N, N text, go ROUTE, back or quit";
             var element = items[n - 1].Element;
             return host.Ui.Invoke(() => parts.Length == 1 ? Tap(element) : Set(element, parts[1]));
+        }
+        catch (AggregateException e)
+        {
+            return $"? {e.InnerException.Message}";
         }
         catch (Exception e)
         {
