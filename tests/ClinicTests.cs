@@ -126,12 +126,14 @@ public class ClinicTests
     }
 
     [Fact]
-    public async Task SettingsStoreNotificationsOffAndOpenChangePasswordAndMySchedule()
+    public async Task SettingsStoreNotificationsOffAndOnAndOpenChangePasswordAndMySchedule()
     {
         await using var app = await StartAt("SettingView");
         await app.Page<SettingView>();
         await app.Tap("Switch: on");
         await app.Until(() => !Preferences.Default.Get("NotificationOn", true), "notifications off stored");
+        await app.Tap("Switch: off");
+        await app.Until(() => Preferences.Default.Get("NotificationOn", false), "notifications on stored");
 
         await app.Tap("(tap area) Change Password");
         await app.Page<ChangePasswordView>();

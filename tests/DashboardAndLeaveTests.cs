@@ -43,15 +43,46 @@ public class DashboardAndLeaveTests
         await app.Until(() => app.Render().Contains("CheckIn Time") && app.Render().Contains(punchIn), "today's punches");
     }
 
-    [Fact]
-    public async Task CheckInEndsInTheLocationErrorAndStoresNothing()
+    static async Task<TestApp> StartAt(string location, string savedLogin)
     {
-        await using var app = await TestApp.Start(savedLogin: "ravi");
+        Environment.SetEnvironmentVariable("MOBILEAPP_LOCATION", location);
+        var app = await TestApp.Start(savedLogin: savedLogin);
         await app.Page<DashBoardView>();
-        var punches = app.Store.Punches.Count;
-        await app.Tap("Check In]");
-        Assert.StartsWith("Unable to get your location", (await app.Alert("Location Error")).Message);
-        Assert.Equal(punches, app.Store.Punches.Count);
+        return app;
+    }
+
+    [Fact]
+    public async Task CheckInInsideTheOfficeStoresThePunchAndCheckOutClosesIt()
+    {
+        try
+        {
+            await using var app = await StartAt("28.5148,77.4192", "ravi");
+            await app.Tap("Check In]");
+            await app.Toast("Attendance Marked: ");
+            var punch = app.Store.Punches.Single(p => p.employeeId == Ravi && p.clockInTime.Date == DateTime.Today);
+            Assert.Null(punch.clockOutTime);
+            await app.Tap("Check Out]");
+            await app.Until(() => punch.clockOutTime != null, "the punch's out time");
+            await app.Until(() => app.Render().Contains("Check In]"), "the button reading Check In");
+        }
+        finally { Environment.SetEnvironmentVariable("MOBILEAPP_LOCATION", null); }
+    }
+
+    [Fact]
+    public async Task CheckInOutsideTheOfficeOrWithoutALocationStoresNothing()
+    {
+        try
+        {
+            foreach (var (location, title) in new[] { ("28.6139,77.2090", "Location Out of Range"), (null, "Location Error") })
+            {
+                await using var app = await StartAt(location, "neha");
+                var punches = app.Store.Punches.Count;
+                await app.Tap("Check In]");
+                await app.Alert(title);
+                Assert.Equal(punches, app.Store.Punches.Count);
+            }
+        }
+        finally { Environment.SetEnvironmentVariable("MOBILEAPP_LOCATION", null); }
     }
 
     [Fact]

@@ -1,11 +1,17 @@
 // Part of the stand-in for the Android host: what the app reads from the phone. Preferences are kept in a
 // JSON file in the folder that the setting MOBILEAPP_DATA_DIR names; connectivity and device info are
-// this machine's; named font sizes are the platform's.
+// this machine's; named font sizes are the platform's. The location is the one that the setting
+// MOBILEAPP_LOCATION gives as `latitude,longitude` (unset: none). The phone's user grants every permission
+// that the app asks for: Lib.Harmony patches the platform's permission check to answer Granted.
+using System.Globalization;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Text.Json;
+using HarmonyLib;
+using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Devices;
+using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Networking;
 using Microsoft.Maui.Storage;
 
@@ -80,6 +86,51 @@ public sealed class MachineDeviceInfo : IDeviceInfo
     public DeviceType DeviceType => DeviceType.Physical;
 }
 
+public sealed class SettingLocation : IGeolocation
+{
+    static Location Read()
+    {
+        var setting = Environment.GetEnvironmentVariable("MOBILEAPP_LOCATION");
+        if (string.IsNullOrWhiteSpace(setting))
+            return null;
+        var parts = setting.Split(',');
+        return new Location(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture));
+    }
+
+    public Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Read());
+    public Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken) => Task.FromResult(Read());
+    public bool IsListeningForeground => false;
+    public bool IsEnabled => true;
+    public event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged { add { } remove { } }
+    public event EventHandler<GeolocationListeningFailedEventArgs> ListeningFailed { add { } remove { } }
+    public Task<bool> StartListeningForegroundAsync(GeolocationListeningRequest request) => throw new NotSupportedException();
+    public void StopListeningForeground() => throw new NotSupportedException();
+}
+
+static class GrantedPermissions
+{
+    static bool patched;
+
+    static bool Granted(ref Task<PermissionStatus> __result)
+    {
+        __result = Task.FromResult(PermissionStatus.Granted);
+        return false;
+    }
+
+    public static void Patch()
+    {
+        lock (typeof(GrantedPermissions))
+        {
+            if (patched)
+                return;
+            new Harmony("Host.GrantedPermissions").Patch(
+                AccessTools.Method(typeof(Permissions.BasePlatformPermission), nameof(Permissions.BasePlatformPermission.CheckStatusAsync)),
+                prefix: new HarmonyMethod(typeof(GrantedPermissions), nameof(Granted)));
+            patched = true;
+        }
+    }
+}
+
 public sealed class NamedFontSizes : IFontNamedSizeService
 {
     public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
@@ -103,6 +154,8 @@ public static class DeviceServices
         typeof(Preferences).GetMethod("SetDefault", internalStatic).Invoke(null, new object[] { new FilePreferences(dataFolder) });
         typeof(Connectivity).GetMethod("SetCurrent", internalStatic).Invoke(null, new object[] { new MachineConnectivity() });
         typeof(DeviceInfo).GetMethod("SetCurrent", internalStatic).Invoke(null, new object[] { new MachineDeviceInfo() });
+        typeof(Geolocation).GetMethod("SetDefault", internalStatic).Invoke(null, new object[] { new SettingLocation() });
+        GrantedPermissions.Patch();
         DependencyService.RegisterSingleton<IFontNamedSizeService>(new NamedFontSizes());
     }
 }
