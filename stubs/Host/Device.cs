@@ -109,6 +109,7 @@ public sealed class SettingLocation : IGeolocation
 
 static class GrantedPermissions
 {
+    static readonly object gate = new();
     static bool patched;
 
     static bool Granted(ref Task<PermissionStatus> __result)
@@ -119,7 +120,7 @@ static class GrantedPermissions
 
     public static void Patch()
     {
-        lock (typeof(GrantedPermissions))
+        lock (gate)
         {
             if (patched)
                 return;
