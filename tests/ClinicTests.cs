@@ -2,6 +2,7 @@ using LordaNo;
 using LordaNo.Models;
 using LordaNo.Pages;
 using LordaNo.ViewModels;
+using System.Text.RegularExpressions;
 using Microsoft.Maui.Storage;
 using Xunit;
 
@@ -84,14 +85,14 @@ public class ClinicTests
         await app.Until(() => app.Render().Contains("Time: 09:00") && app.Render().Contains("Time: 12:00"), "the stored morning shift");
 
         await app.Tap("(image File: edit_black)");
-        await app.Toast("schedule updated successfully");
         await app.Type("Time: 09:00", "08:30");
         await app.Tap("(image File: save_black)");
-        await app.Until(() => !app.Model<MyScheduleViewModel>().IsLoading, "the save");
+        await app.Toast("schedule updated successfully");
         await app.Tap("(image File: back_arrow_white)");
         await app.Tap("(tap area) Dr. Meera Iyer");
         await app.Page<MyScheduleView>();
         await app.Until(() => app.Render().Contains("Time: 08:30"), "the changed time shown again");
+        Assert.Equal(1, Regex.Count(app.Printed(), "Toast: schedule"));
     }
 
     [Fact]
@@ -123,6 +124,10 @@ public class ClinicTests
         Assert.Contains("Amit Sharma", screen);
         Assert.Contains("Priya Sharma", screen);
         Assert.Contains("10:20 AM", screen);
+
+        app.GoTo("ScheduleView", new Dictionary<string, object> { { "DrforApointment", new DrProfileListResponse { userId = 103, fullName = "Dr. Without Schedule" } } });
+        await app.Page<ScheduleView>();
+        await app.Until(() => app.Model<ScheduleViewModel>().Weekdays?.Count == 7, "the week of a doctor with no schedule");
     }
 
     [Fact]

@@ -61,6 +61,7 @@ public class DashboardAndLeaveTests
             await app.Toast("Attendance Marked: ");
             var punch = app.Store.Punches.Single(p => p.employeeId == Ravi && p.clockInTime.Date == DateTime.Today);
             Assert.Null(punch.clockOutTime);
+            Environment.SetEnvironmentVariable("MOBILEAPP_LOCATION", "28.5149,77.4192");
             await app.Tap("Check Out]");
             await app.Until(() => punch.clockOutTime != null, "the punch's out time");
             await app.Until(() => app.Render().Contains("Check In]"), "the button reading Check In");

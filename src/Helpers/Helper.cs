@@ -19,7 +19,7 @@ namespace LordaNo.Helpers
 
         public static bool EmailValidate(string email)
         {
-            System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var match = regex.Match(email);
 
             if (!match.Success) return false;
@@ -62,7 +62,7 @@ namespace LordaNo.Helpers
             var displayInfo = Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo;
             var screenWidth = displayInfo.Width;
             var density = displayInfo.Density;
-            var dpWidth = (int)screenWidth / (int)density;
+            var dpWidth = (int)(screenWidth / density);
             return dpWidth;
         }
 
@@ -71,7 +71,7 @@ namespace LordaNo.Helpers
             var displayInfo = Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo;
             var screenHeight = displayInfo.Height;
             var density = displayInfo.Density;
-            var dpWidth = (int)screenHeight / (int)density;
+            var dpWidth = (int)(screenHeight / density);
             return dpWidth;
         }
         public async static System.Threading.Tasks.Task<bool> ShowPopupAsync(string heading, string message, string yesbuttonName, string nobuttonName)

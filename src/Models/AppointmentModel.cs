@@ -35,7 +35,8 @@ namespace LordaNo.Models
         {
             get
             {
-                 DateTime time = DateTime.ParseExact(scheduleTime, "HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                 if (!DateTime.TryParseExact(scheduleTime, new[] { "HH:mm", "HH:mm:ss" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime time))
+                     return scheduleTime;
 
         // Format the time as per your requirement
         string formattedTime = time.ToString("hh:mm tt");

@@ -94,7 +94,7 @@ namespace LordaNo.Services
                 {
                     var jsonContent = new StringContent(JsonConvert.SerializeObject(postData), Encoding.UTF8, "application/json");
 
-                    HttpClient httpClient = new HttpClient
+                    using HttpClient httpClient = new HttpClient
                     {
                         Timeout = new TimeSpan(0, 0, 30),
                         DefaultRequestHeaders =
@@ -110,7 +110,7 @@ namespace LordaNo.Services
 
 
                     System.Uri url1 = new Uri(url);
-                    var result = await httpClient.PostAsync(url1, jsonContent);
+                    using var result = await httpClient.PostAsync(url1, jsonContent);
                     return
                         result.Content.ReadAsStringAsync()
                             .Result;
@@ -180,7 +180,7 @@ namespace LordaNo.Services
                 {
                     client.Timeout = new TimeSpan(0, 0, 500);
 
-                    MultipartFormDataContent httpContent = new MultipartFormDataContent();
+                    using MultipartFormDataContent httpContent = new MultipartFormDataContent();
 
                     foreach (KeyValuePair<string, string> keyValuePair in keys)
                     {

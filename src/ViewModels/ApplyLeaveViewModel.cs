@@ -46,7 +46,7 @@ namespace LordaNo.ViewModels
                 NoOfLeave = (EndDate - StartDate).Days + 1;
             }
             else { 
-                EndDate = DateTime.Today; 
+                EndDate = DateTime.Today < StartDate ? StartDate : DateTime.Today; 
                 NoOfLeave = (EndDate - StartDate).Days + 1;
             }
 
@@ -62,7 +62,7 @@ namespace LordaNo.ViewModels
                 NoOfLeave = (EndDate - StartDate).Days + 1;
             }
             else {
-                StartDate = DateTime.Today;
+                StartDate = DateTime.Today > EndDate ? EndDate : DateTime.Today;
                 NoOfLeave = (EndDate - StartDate).Days + 1;
             }
             Console.WriteLine($"AppointmentDate: {date}");
@@ -122,6 +122,7 @@ namespace LordaNo.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    await Application.Current.MainPage.DisplayAlert("Apply Leave", "Something Went Wrong", "Ok");
                 }
             }
             this.IsLoading = false;

@@ -69,7 +69,7 @@ namespace LordaNo.ViewModels
             }
             catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
             }
             this.IsLoading = false;
 

@@ -37,7 +37,7 @@ namespace LordaNo.ViewModels
             timer.Elapsed += TimerElapsed;
             timer.AutoReset = true;
             timer.Start();
-            CurrentTime = $"{DateTime.Now.ToString("HH:mm:tt")} {CheckIn}";
+            CurrentTime = $"{DateTime.Now.ToString("hh:mm tt")} {CheckIn}";
             CurrentDate = DateTime.Today.ToString("M");
         }
 
@@ -84,8 +84,8 @@ namespace LordaNo.ViewModels
         {
             (28.514790862722673, 77.41900182961396), // Point 1
             (28.514644020823727, 77.41932051158216), // Point 2
-            (28.515040151989894, 77.41918448879086), // Point 3
-            (28.514883065671004, 77.41954786396191)  // Point 4
+            (28.514883065671004, 77.41954786396191), // Point 3
+            (28.515040151989894, 77.41918448879086)  // Point 4
         };
 
         public async void ApplyQueryAttributes(IDictionary<string, object> query)
@@ -184,7 +184,7 @@ namespace LordaNo.ViewModels
         private void TimerElapsed(object source, ElapsedEventArgs e)
         {
             // Update the current time to show on the UI
-            CurrentTime = $"{DateTime.Now.ToString("HH:mm:tt")} {CheckIn}";
+            CurrentTime = $"{DateTime.Now.ToString("hh:mm tt")} {CheckIn}";
 
             CurrentDate = DateTime.Today.ToString("M");
         }
@@ -301,15 +301,15 @@ namespace LordaNo.ViewModels
                 int locationState = 0; // 0 = success, 1 = location services disabled, 2 = permission denied
                 try
                 {
-                    // Try to get last known location first (faster)
+                    // Try a recent last known location first (faster)
                     var lastKnownLocation = await Geolocation.GetLastKnownLocationAsync();
-                    if (lastKnownLocation != null)
+                    if (lastKnownLocation != null && DateTimeOffset.UtcNow - lastKnownLocation.Timestamp < TimeSpan.FromMinutes(1))
                     {
                         location = lastKnownLocation;
                     }
                     else
                     {
-                        // If no last known location, get current location
+                        // If no recent last known location, get current location
                         var request = new GeolocationRequest
                         {
                             DesiredAccuracy = GeolocationAccuracy.High,
@@ -772,6 +772,7 @@ namespace LordaNo.ViewModels
             }
             catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "An error occurred while loading attendance: " + ex.Message, "Ok");
             }
         }
 

@@ -123,7 +123,7 @@ public partial class DrDashboardViewModel : BaseViewModel
 
                     DoctorList = new ObservableCollection<DrProfileListResponse>(model);
                     // The first returned profile becomes the selected doctor.
-                    DoctorSelected = DoctorList.ElementAt(0);
+                    DoctorSelected = DoctorList.FirstOrDefault();
                 }
                 else
                 {
@@ -133,6 +133,7 @@ public partial class DrDashboardViewModel : BaseViewModel
                 #endregion
                 catch (Exception ex)
                 {
+                await Application.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
             }
            
 

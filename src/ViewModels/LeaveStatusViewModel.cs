@@ -58,8 +58,8 @@ namespace LordaNo.ViewModels
                 if (!string.IsNullOrEmpty(response))
                 {
                     var data = JsonConvert.DeserializeObject<ResponseDashboard>(response);
-                    // A null body or null summary throws here and is caught silently; the alert
-                    // below shows only for an empty response.
+                    // A null body or null summary throws here and is caught below with the same
+                    // alert as an empty response.
                     LeaveSummaryList = new ObservableCollection<EmployeeLeaveSummary>(data.employeeLeaveSummary);
                 }
                 else
@@ -71,7 +71,7 @@ namespace LordaNo.ViewModels
             }
             catch (Exception ex)
             {
-
+                await Application.Current.MainPage.DisplayAlert("dashboardData", "Something Went Wrong", "Ok");
             }
         }
         [RelayCommand]

@@ -46,10 +46,7 @@ namespace LordaNo.ViewModels
             int dayidx = 0;
             for (int i = 0; i < weekDayNames.Length; i++)
             {
-                // ToString("ddd") uses the current culture's abbreviations, so this match holds
-                // only where they equal these names; with no match dayidx stays 0 and today counts
-                // as Mon.
-                if (currentDay.ToString("ddd") == weekDayNames[i])
+                if (currentDay.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture) == weekDayNames[i])
                 {
                     dayidx = i;
                     break;
@@ -160,8 +157,8 @@ namespace LordaNo.ViewModels
                 {
                     Avialability = JsonConvert.DeserializeObject<DrAvailability>(Response);
                     // Second-shift visibility is decided from the first schedule day alone; an
-                    // empty day list throws here and is caught below.
-                    IsVisible_Shift2 = Avialability.doctor_weekly_schedule.day.ElementAt(0).time.Count > 1;
+                    // empty day list hides it.
+                    IsVisible_Shift2 = Avialability.doctor_weekly_schedule.day.FirstOrDefault()?.time.Count > 1;
                     Create_Current_Week();
                 }
                 else
@@ -170,9 +167,9 @@ namespace LordaNo.ViewModels
             }
             catch (Exception)
             {
-                // Any failure only clears the loading flag; no message is shown and Weekdays is
-                // unchanged.
+                // Any failure clears the loading flag and shows a message; Weekdays is unchanged.
                 IsLoading = false;
+                await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
             }
         }
     }

@@ -60,7 +60,7 @@ public partial class MyDoctorsViewModel : BaseViewModel, IQueryAttributable
             {
                 var DoctorListResult = JsonConvert.DeserializeObject<List<DrProfileListResponse>>(GetDoctorProfileReq);
                 DoctorList = new ObservableCollection<DrProfileListResponse>(DoctorListResult);
-                DoctorSelected = DoctorList.ElementAt(0);
+                DoctorSelected = DoctorList.FirstOrDefault();
             }
             else
             {
@@ -69,7 +69,7 @@ public partial class MyDoctorsViewModel : BaseViewModel, IQueryAttributable
         }
         catch (Exception ex)
         {
-
+            await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
         }
         finally
         {

@@ -70,7 +70,7 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
         }
         catch (Exception ex)
         {
-
+            await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
         }
         finally
         {
@@ -117,7 +117,7 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
         }
         catch (Exception ex)
         {
-
+            await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
         }
         finally
         {

@@ -71,7 +71,7 @@ namespace LordaNo.ViewModels
             int dayidd = 0;
             for (int j = 0; j < dayst.Length; j++)
             {
-                if (currentDate.ToString("ddd") == dayst[j]) { dayidd = j; break; }
+                if (currentDate.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture) == dayst[j]) { dayidd = j; break; }
             }
             Weekdays = new ObservableCollection<dayoftheweek>()
                     {
@@ -181,7 +181,7 @@ namespace LordaNo.ViewModels
                     Helpers.Helper.ShowToast("i");
                 }
             }
-            catch (Exception ex) { } IsLoading = false;
+            catch (Exception ex) { Helpers.Helper.ShowToast("Some went wrong."); } IsLoading = false;
         }
 
         [RelayCommand]
@@ -202,7 +202,8 @@ namespace LordaNo.ViewModels
 
             }
             Console.WriteLine(Weekdays);
-            updateschedule();
+            if (IsReadOnly)
+                await updateschedule();
 
         }
 
@@ -266,7 +267,7 @@ namespace LordaNo.ViewModels
                     Helpers.Helper.ShowToast(Services.APICommon.NoInternet);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { Helpers.Helper.ShowToast("schedule not updated successfully"); }
             IsLoading = false;
         }
 

@@ -82,6 +82,7 @@ public partial class PatientListViewModel : BaseViewModel, IQueryAttributable
         }
         catch (Exception ex)
         {
+            await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
         }
         IsLoading = false;
     }

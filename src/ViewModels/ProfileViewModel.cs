@@ -78,7 +78,7 @@ namespace LordaNo.ViewModels
             Isdoctor = userType == 2 ? false : true;
         }
 
-        public void ApplyQueryAttributes(IDictionary<string, object> query)
+        public async void ApplyQueryAttributes(IDictionary<string, object> query)
         {
             if (query.Count > 0)
             {
@@ -100,9 +100,9 @@ namespace LordaNo.ViewModels
             {
                 Profiledata = new Userdata();
             }
-            // Not awaited, so the choice lists below can load before Profiledata is replaced.
-            // Their selection then matches against whatever Profiledata holds at that moment.
-            GetProfileById();
+            // Awaited below before the choice lists load, so their selection matches the loaded
+            // profile.
+            var profileLoad = GetProfileById();
 
 
             // Set after GetProfileById starts but before its web call returns. SetGender reads
@@ -115,6 +115,7 @@ namespace LordaNo.ViewModels
                         new GenderList(){Gender = "Other", GenderId = 3 },
                     };
 
+            await profileLoad;
 
             GetStateList();
             GetSpecialistsList();
@@ -176,7 +177,7 @@ namespace LordaNo.ViewModels
             return null;
         }
 
-        private async void GetProfileById()
+        private async Task GetProfileById()
         {
             try
             {
@@ -206,7 +207,7 @@ namespace LordaNo.ViewModels
             }
             catch(Exception ex)
             {
-                
+                await App.Current.MainPage.DisplayAlert("UserProfile", "Something Went Wrong", "Ok");
             }
            
         }
@@ -219,7 +220,7 @@ namespace LordaNo.ViewModels
                 // Yields once so the loading state can reach the UI before the request runs.
                 await Task.Delay(10);
                 var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetState);
-                if (!string.IsNullOrEmpty(streamObj.ToString()))
+                if (!string.IsNullOrEmpty(streamObj.Result))
                 {
                     var deserializedValue = JsonConvert.DeserializeObject<List<StateList>>(streamObj.Result.ToString());
                     Statelist = new ObservableCollection<StateList>(deserializedValue);
@@ -269,7 +270,7 @@ namespace LordaNo.ViewModels
                 // StateSelected must be non-null here, since its id is put straight into the query
                 // string.
                 var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetCity + "?StateId=" + StateSelected.stateId.ToString());
-                if (!string.IsNullOrEmpty(streamObj.ToString()))
+                if (!string.IsNullOrEmpty(streamObj.Result))
                 {
                     var deserializedValue = JsonConvert.DeserializeObject<List<CityList>>(streamObj.Result.ToString());
                     Citylist = new ObservableCollection<CityList>(deserializedValue);
@@ -297,7 +298,7 @@ namespace LordaNo.ViewModels
             }
             catch(Exception ex)
             {
-                
+                await App.Current.MainPage.DisplayAlert("City Api", "Some went wrong.", "Ok");
             }
             IsLoading = false;
         }
@@ -336,7 +337,7 @@ namespace LordaNo.ViewModels
             }
             catch(Exception ex)
             {
-                
+                await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
             }
             IsLoading = false;
         }
@@ -376,7 +377,7 @@ namespace LordaNo.ViewModels
             }
             catch(Exception ex)
             {
-                
+                await App.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok");
             }
             IsLoading = false;
         }
@@ -403,7 +404,7 @@ namespace LordaNo.ViewModels
         }
 
         /// <summary>
-        /// Every state change reloads the city list on a background thread. The city selection is
+        /// Every state change reloads the city list on the main thread. The city selection is
         /// then re-matched against Profiledata.CityId.
         /// </summary>
         partial void OnStateSelectedChanged(StateList value)
@@ -412,7 +413,7 @@ namespace LordaNo.ViewModels
             // The generated setter ignores an equal value, so this assignment does not raise the
             // change handler again.
             StateSelected = value;
-            Task.Run(async () =>
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
                 await GetCityList();
             });

@@ -61,7 +61,7 @@ namespace LordaNo.ViewModels
             int dayIdToday = 0;
             for (int i = 0; i < days.Length; i++)
             {
-                if (dateToday.ToString("ddd") == days[i])
+                if (dateToday.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture) == days[i])
                 {
                     dayIdToday = i;
                     break;
@@ -182,7 +182,7 @@ namespace LordaNo.ViewModels
                     if (!string.IsNullOrEmpty(result))
                     {
                         Avialability = JsonConvert.DeserializeObject<DrAvailability>(result);
-                        IsVisible_Shift2 = Avialability.doctor_weekly_schedule.day.ElementAt(0).time.Count > 1;
+                        IsVisible_Shift2 = Avialability.doctor_weekly_schedule.day.FirstOrDefault()?.time.Count > 1;
                         Create_Current_Week();
                     }
                     else
@@ -192,7 +192,7 @@ namespace LordaNo.ViewModels
                
 
             }
-            catch (Exception) { }
+            catch (Exception) { await Application.Current.MainPage.DisplayAlert("state Api", "Some went wrong.", "Ok"); }
             IsLoading = false;
         }
     }

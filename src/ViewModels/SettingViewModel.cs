@@ -32,6 +32,7 @@ public partial class SettingViewModel : BaseViewModel
             if (status != PermissionStatus.Granted)
             {
                 await Helper.ShowPopupAsync("Need permission", "Permission required to Recived the notification, not granted so you  will not able see new leads Information.", "Ok");
+                NotificationOff = false;
 
             }
             else
