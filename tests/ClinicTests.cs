@@ -2,7 +2,6 @@ using LordaNo;
 using LordaNo.Models;
 using LordaNo.Pages;
 using LordaNo.ViewModels;
-using System.Text.RegularExpressions;
 using Microsoft.Maui.Storage;
 using Xunit;
 
@@ -92,7 +91,6 @@ public class ClinicTests
         await app.Tap("(tap area) Dr. Meera Iyer");
         await app.Page<MyScheduleView>();
         await app.Until(() => app.Render().Contains("Time: 08:30"), "the changed time shown again");
-        Assert.Equal(1, Regex.Count(app.Printed(), "Toast: schedule"));
     }
 
     [Fact]

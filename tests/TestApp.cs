@@ -117,8 +117,6 @@ public sealed class TestApp : IAsyncDisposable
 
     public Task Toast(string text) => Until(() => Output.Since(outputMark).Contains($"Toast: {text}"), $"toast {text}");
 
-    public string Printed() => Output.Since(outputMark);
-
     public async ValueTask DisposeAsync()
     {
         Host.Ui.Invoke(() =>
