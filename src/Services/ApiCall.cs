@@ -59,8 +59,6 @@ namespace LordaNo.Services
             }
             else
             {
-                var s = APICommon.NoInternet;
-
                 res.status = 0;
             }
 
@@ -73,16 +71,15 @@ namespace LordaNo.Services
 
         public string ComputeMD5(string str)
         {
-            string myString = str;
             string returnValue = String.Empty;
 
             using (MD5 mdigest = MD5.Create())
             {
                 returnValue = BitConverter.ToString(
-                mdigest.ComputeHash(Encoding.UTF8.GetBytes(myString))).Replace("-", string.Empty);
+                mdigest.ComputeHash(Encoding.UTF8.GetBytes(str))).Replace("-", string.Empty);
             }
 
-            return returnValue.ToString().ToLower();
+            return returnValue.ToLower();
         }
 
 
@@ -109,22 +106,18 @@ namespace LordaNo.Services
                     };
 
 
-                    System.Uri url1 = new Uri(url);
-                    using var result = await httpClient.PostAsync(url1, jsonContent);
+                    using var result = await httpClient.PostAsync(new Uri(url), jsonContent);
                     return
                         result.Content.ReadAsStringAsync()
                             .Result;
                 }
                 catch (Exception ex)
                 {
-                    var exData = ex.InnerException;
                     return string.Empty;
                 }
             }
             else
             {
-                var s = APICommon.NoInternet;
-
                 return string.Empty;
             }
         }
