@@ -71,8 +71,8 @@ namespace LordaNo.Helpers
             var displayInfo = Microsoft.Maui.Devices.DeviceDisplay.MainDisplayInfo;
             var screenHeight = displayInfo.Height;
             var density = displayInfo.Density;
-            var dpWidth = (int)(screenHeight / density);
-            return dpWidth;
+            var dpHeight = (int)(screenHeight / density);
+            return dpHeight;
         }
         public async static System.Threading.Tasks.Task<bool> ShowPopupAsync(string heading, string message, string yesbuttonName, string nobuttonName)
         {
@@ -82,7 +82,7 @@ namespace LordaNo.Helpers
             App.noButtonName = nobuttonName;
             App.isVisible = true;
             await MopupService.Instance.PushAsync(new PopUpPage(), true);
-            return await App.POPUP.Function();
+            return await App.POPUP.WaitForAnswer();
 
         }
 
@@ -98,7 +98,7 @@ namespace LordaNo.Helpers
                 await MopupService.Instance.PopAsync(true);
             }
             await MopupService.Instance.PushAsync(new PopUpPage(), true);
-            var confirmed = await App.POPUP.Function();
+            await App.POPUP.WaitForAnswer();
             await MopupService.Instance.PopAsync(true);
         }
 

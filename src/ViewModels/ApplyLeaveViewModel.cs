@@ -83,13 +83,13 @@ namespace LordaNo.ViewModels
                 try
                 {
                     this.IsLoading = true;
-                    var proflow = LordaNo.Helpers.Helper.GetLoginResponse();
+                    var login = LordaNo.Helpers.Helper.GetLoginResponse();
                     var Request_ApplyForLeave = new RequestApplyLeave
                     {
-                        employeeId = proflow.employeeId,
+                        employeeId = login.employeeId,
                         leaveType = SelectedLeaveType.leaveType,
                         leaveTypeId = SelectedLeaveType.leaveTypeId,
-                        unitId = proflow.unitId,
+                        unitId = login.unitId,
                         startDate = StartDate,
                         endDate = EndDate,
                         noOfLeave = NoOfLeave,

@@ -56,10 +56,10 @@ namespace LordaNo.ViewModels
                 var respn = await ApiCall.PostMethod(APICommon.GetAppointment, Request_forBookNow);
                 if (!string.IsNullOrEmpty(respn))
                 {
-                    List<ResponseforApointmentList> cls = JsonConvert.DeserializeObject<List<ResponseforApointmentList>>(respn);
-                    TotalAppointment = cls.Count;
-                    if (cls.Count >= 1)
-                        AppointmnetList = new ObservableCollection<ResponseforApointmentList>(cls);
+                    List<ResponseforApointmentList> appointments = JsonConvert.DeserializeObject<List<ResponseforApointmentList>>(respn);
+                    TotalAppointment = appointments.Count;
+                    if (appointments.Count >= 1)
+                        AppointmnetList = new ObservableCollection<ResponseforApointmentList>(appointments);
                     else
                         AppointmnetList = null;
 

@@ -123,22 +123,22 @@ namespace LordaNo.ViewModels
         [RelayCommand]
         async void BookNow(dayoftheweek TimeSlots)
         {
-            Dictionary<string, Object> json = new Dictionary<string, Object>();
-            json.Add("TimeSlots", TimeSlots);
-            json.Add("SelectedDr", SelectedDr);
-            json.Add("ShiftId", 0);
-            await Shell.Current.GoToAsync("AppointmentList", true, json);
+            Dictionary<string, Object> navParam = new Dictionary<string, Object>();
+            navParam.Add("TimeSlots", TimeSlots);
+            navParam.Add("SelectedDr", SelectedDr);
+            navParam.Add("ShiftId", 0);
+            await Shell.Current.GoToAsync("AppointmentList", true, navParam);
         }
 
         [RelayCommand]
         async void BookNow1(dayoftheweek TimeSlots)
         {
-            Dictionary<string, Object> json = new Dictionary<string, Object>();
-            json.Add("TimeSlots", TimeSlots);
-            json.Add("SelectedDr", SelectedDr);
+            Dictionary<string, Object> navParam = new Dictionary<string, Object>();
+            navParam.Add("TimeSlots", TimeSlots);
+            navParam.Add("SelectedDr", SelectedDr);
             // Differs from BookNow only in passing ShiftId 1 instead of 0.
-            json.Add("ShiftId", 1);
-            await Shell.Current.GoToAsync("AppointmentList", true, json);
+            navParam.Add("ShiftId", 1);
+            await Shell.Current.GoToAsync("AppointmentList", true, navParam);
         }
 
         public async Task DrAvialability()
@@ -147,11 +147,11 @@ namespace LordaNo.ViewModels
             {
                 IsLoading = true;
                 await Task.Delay(10);
-                var json_Obj = new DrScheduleRequest
+                var drScheduleRequest = new DrScheduleRequest
                 {
                     userId = SelectedDr.userId
                 };
-                var Response = await ApiCall.PostMethod(APICommon.GetDrSchedule, json_Obj);
+                var Response = await ApiCall.PostMethod(APICommon.GetDrSchedule, drScheduleRequest);
                 // On an empty response an alert is shown and Weekdays is left as it was.
                 if (!string.IsNullOrEmpty(Response))
                 {

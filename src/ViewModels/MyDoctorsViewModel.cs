@@ -55,10 +55,10 @@ public partial class MyDoctorsViewModel : BaseViewModel, IQueryAttributable
                 clinicId = APICommon.clinicId,
 
             };
-            var GetDoctorProfileReq = await ApiCall.PostMethod(APICommon.GetDrProfile, drProfileListRequest);
-            if (!string.IsNullOrEmpty(GetDoctorProfileReq))
+            var DoctorProfileResponse = await ApiCall.PostMethod(APICommon.GetDrProfile, drProfileListRequest);
+            if (!string.IsNullOrEmpty(DoctorProfileResponse))
             {
-                var DoctorListResult = JsonConvert.DeserializeObject<List<DrProfileListResponse>>(GetDoctorProfileReq);
+                var DoctorListResult = JsonConvert.DeserializeObject<List<DrProfileListResponse>>(DoctorProfileResponse);
                 DoctorList = new ObservableCollection<DrProfileListResponse>(DoctorListResult);
                 DoctorSelected = DoctorList.FirstOrDefault();
             }

@@ -56,10 +56,10 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
                 clinicId = APICommon.clinicId,
 
             };
-            var GetPatientProfileReq = await ApiCall.PostMethod(APICommon.GetProfile, patientListRequest);
-            if (!string.IsNullOrEmpty(GetPatientProfileReq))
+            var PatientProfileResponse = await ApiCall.PostMethod(APICommon.GetProfile, patientListRequest);
+            if (!string.IsNullOrEmpty(PatientProfileResponse))
             {
-                var PatientListResult = JsonConvert.DeserializeObject<List<PatientListResponse>>(GetPatientProfileReq);
+                var PatientListResult = JsonConvert.DeserializeObject<List<PatientListResponse>>(PatientProfileResponse);
                 FamilyMembers = new ObservableCollection<PatientListResponse>(PatientListResult);
             }
             else
@@ -97,15 +97,15 @@ public partial class MyFamilyViewModel : BaseViewModel, IQueryAttributable
             var BookResult = await ApiCall.PostMethod(APICommon.BookAppointment, requestObj);
             if (!string.IsNullOrEmpty(BookResult))
             {
-                var consultationPeriodResponse = JsonConvert.DeserializeObject<ResponseforBookNow>(BookResult);
-                if (consultationPeriodResponse.response == 1)
+                var bookingResponse = JsonConvert.DeserializeObject<ResponseforBookNow>(BookResult);
+                if (bookingResponse.response == 1)
                 {
-                    Helper.ShowPopupAsync(consultationPeriodResponse.message, $"\nAppointment No : {consultationPeriodResponse.appointmentNo}\n Appointment Time : {consultationPeriodResponse.appointmentTime}", "OK");
+                    Helper.ShowPopupAsync(bookingResponse.message, $"\nAppointment No : {bookingResponse.appointmentNo}\n Appointment Time : {bookingResponse.appointmentTime}", "OK");
                     await Shell.Current.GoToAsync("..", true);
                 }
                 else
                 {
-                    await App.Current.MainPage.DisplayAlert("Appointment", consultationPeriodResponse.message, "Ok");
+                    await App.Current.MainPage.DisplayAlert("Appointment", bookingResponse.message, "Ok");
                 }
 
             }

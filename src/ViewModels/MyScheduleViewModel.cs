@@ -66,12 +66,12 @@ namespace LordaNo.ViewModels
         public void Create_Current_Week()
         {
             DateTime currentDate = DateTime.Now;
-            string[] dayst = new string[] { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
+            string[] days = new string[] { "Mon", "Tue", "Wed", "Thu", "Fri", "Sat", "Sun" };
             
-            int dayidd = 0;
-            for (int j = 0; j < dayst.Length; j++)
+            int dayIdToday = 0;
+            for (int j = 0; j < days.Length; j++)
             {
-                if (currentDate.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture) == dayst[j]) { dayidd = j; break; }
+                if (currentDate.ToString("ddd", System.Globalization.CultureInfo.InvariantCulture) == days[j]) { dayIdToday = j; break; }
             }
             Weekdays = new ObservableCollection<dayoftheweek>()
                     {
@@ -87,12 +87,12 @@ namespace LordaNo.ViewModels
             {
                 Console.WriteLine(currentDate.ToString("ddd"));
                 Weekdays.ElementAt(i).name = currentDate.ToString("ddd");
-                Weekdays.ElementAt(i).dayId = (dayidd % 7);
+                Weekdays.ElementAt(i).dayId = (dayIdToday % 7);
                 Weekdays.ElementAt(i).date = currentDate.ToString("dd");
                 Weekdays.ElementAt(i).month = currentDate.ToString("MMMM");
                 Weekdays.ElementAt(i).year = currentDate.ToString("yyyy");
 
-                dayidd++;
+                dayIdToday++;
                 if (Avialability.drId!=0)
                 {
                     Weekdays.ElementAt(i).time = new System.Collections.Generic.List<Models.Time>() {
@@ -149,16 +149,16 @@ namespace LordaNo.ViewModels
             { 
                 IsLoading = true;
                 await Task.Delay(10);
-                DrScheduleRequest doctorPartcular = new DrScheduleRequest();
-                doctorPartcular.userId = Drid;
+                DrScheduleRequest drScheduleRequest = new DrScheduleRequest();
+                drScheduleRequest.userId = Drid;
                 string response = "";
                     if (Drid == Prefs.GetPrefs<int>("UserId", 0))
                     {
-                         response = await ApiCall.PostMethod(APICommon.GetDrSettings, doctorPartcular);
+                         response = await ApiCall.PostMethod(APICommon.GetDrSettings, drScheduleRequest);
                     }
                     else
                     {
-                         response = await ApiCall.PostMethod(APICommon.GetDrSchedule, doctorPartcular);
+                         response = await ApiCall.PostMethod(APICommon.GetDrSchedule, drScheduleRequest);
                     }
                     
                 if (!string.IsNullOrEmpty(response))

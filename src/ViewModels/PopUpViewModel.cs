@@ -49,7 +49,7 @@ public partial class PopUpViewModel : BaseViewModel
         App.ButtonClick = true;
         Mopups.Services.MopupService.Instance.PopAsync(true);
     }
-    public async Task<bool> Function()
+    public async Task<bool> WaitForAnswer()
     {
         while (!App.ButtonClick)
         {

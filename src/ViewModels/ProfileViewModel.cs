@@ -219,10 +219,10 @@ namespace LordaNo.ViewModels
                 IsLoading = true;
                 // Yields once so the loading state can reach the UI before the request runs.
                 await Task.Delay(10);
-                var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetState);
-                if (!string.IsNullOrEmpty(streamObj.Result))
+                var response = await ApiCall.GetDataHttpWebRequest(APICommon.GetState);
+                if (!string.IsNullOrEmpty(response.Result))
                 {
-                    var deserializedValue = JsonConvert.DeserializeObject<List<StateList>>(streamObj.Result.ToString());
+                    var deserializedValue = JsonConvert.DeserializeObject<List<StateList>>(response.Result);
                     Statelist = new ObservableCollection<StateList>(deserializedValue);
                    
                     // Without profile data there is no id to match, so the first entry becomes the
@@ -269,10 +269,10 @@ namespace LordaNo.ViewModels
                 await Task.Delay(10);
                 // StateSelected must be non-null here, since its id is put straight into the query
                 // string.
-                var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetCity + "?StateId=" + StateSelected.stateId.ToString());
-                if (!string.IsNullOrEmpty(streamObj.Result))
+                var response = await ApiCall.GetDataHttpWebRequest(APICommon.GetCity + "?StateId=" + StateSelected.stateId.ToString());
+                if (!string.IsNullOrEmpty(response.Result))
                 {
-                    var deserializedValue = JsonConvert.DeserializeObject<List<CityList>>(streamObj.Result.ToString());
+                    var deserializedValue = JsonConvert.DeserializeObject<List<CityList>>(response.Result);
                     Citylist = new ObservableCollection<CityList>(deserializedValue);
 
                     if (Profiledata == null)
@@ -309,10 +309,10 @@ namespace LordaNo.ViewModels
             {
                 IsLoading = true;
                 await Task.Delay(10);
-                var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetSpecialist);
-                if (!string.IsNullOrEmpty(streamObj.Result.ToString()))
+                var response = await ApiCall.GetDataHttpWebRequest(APICommon.GetSpecialist);
+                if (!string.IsNullOrEmpty(response.Result))
                 {
-                    var deserializedValue = JsonConvert.DeserializeObject<List<SpecialistsList>>(streamObj.Result.ToString());
+                    var deserializedValue = JsonConvert.DeserializeObject<List<SpecialistsList>>(response.Result);
                     Specialists = new ObservableCollection<SpecialistsList>(deserializedValue);
                     if (Profiledata == null)
                     {
@@ -348,10 +348,10 @@ namespace LordaNo.ViewModels
             {
                 IsLoading = true;
                 await Task.Delay(10);
-                var streamObj = await ApiCall.GetDataHttpWebRequest(APICommon.GetBloodGroup);
-                if (!string.IsNullOrEmpty(streamObj.Result.ToString()))
+                var response = await ApiCall.GetDataHttpWebRequest(APICommon.GetBloodGroup);
+                if (!string.IsNullOrEmpty(response.Result))
                 {
-                    var deserializedValue = JsonConvert.DeserializeObject<List<BloodGroupList>>(streamObj.Result.ToString());
+                    var deserializedValue = JsonConvert.DeserializeObject<List<BloodGroupList>>(response.Result);
                     Bloodgroup = new ObservableCollection<BloodGroupList>(deserializedValue);
                     if (Profiledata == null)
                     {

@@ -7,16 +7,16 @@ namespace LordaNo.ViewModels;
 public partial class SettingViewModel : BaseViewModel
 {
     [ObservableProperty]
-    bool notificationOff;
+    bool notificationOn;
     public SettingViewModel()
     {
-        NotificationOff = Prefs.GetPrefs("NotificationOn", true);
+        NotificationOn = Prefs.GetPrefs("NotificationOn", true);
     }
 
     [RelayCommand]
     async Task NotoficationYesNo()
     {
-        if (NotificationOff)
+        if (NotificationOn)
         {
             PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.PostNotifications>();
             if (status != PermissionStatus.Granted)
@@ -32,7 +32,7 @@ public partial class SettingViewModel : BaseViewModel
             if (status != PermissionStatus.Granted)
             {
                 await Helper.ShowPopupAsync("Need permission", "Permission required to Recived the notification, not granted so you  will not able see new leads Information.", "Ok");
-                NotificationOff = false;
+                NotificationOn = false;
 
             }
             else
